@@ -22,9 +22,8 @@ namespace CpuJobBenchMark
                             return false; // Is not prime.
                     }
                     // Only odd candidates with no odd divisor up to their square root reach here,
-                    // so 1 is the one odd non-prime left. Negative odd values also return true
-                    // here, since the loop never runs for them.
-                    return candidate != 1; // One is not prime.
+                    // so 1 and the negative odd values are the odd non-primes left.
+                    return candidate > 1; // No number below 2 is prime.
                 }
                 // Is even, only one even prime.
                 return (candidate == 2);

@@ -69,6 +69,7 @@ namespace CpuJobBenchMark.Tests
         [InlineData("2", "True")]
         [InlineData("4", "False")]
         [InlineData("25", "False")]
+        [InlineData("-3", "False")]
         public void IsPrimeFollowsThePrimeRules(string candidate, string answer)
         {
             Assert.Equal(new[] {answer}, Run("isPrime", candidate));
