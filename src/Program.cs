@@ -40,7 +40,7 @@ namespace CpuJobBenchMark
             {
                 bool finishStall = false;
                 // Seconds to stall; the percentage divides by this, so zero gives infinity.
-                var stopWatch = Convert.ToDouble(args[1]);
+                var stallSeconds = Convert.ToDouble(args[1]);
                 const int xCursor = 0, yCursor = 1;
                 Console.Clear();
                 var startTime = DateTime.Now;
@@ -49,11 +49,11 @@ namespace CpuJobBenchMark
                     Console.SetCursorPosition(xCursor, yCursor);
                     Thread.Sleep(64);
                     Console.WriteLine(@"Simulating CPU Stall For ... {0} milliSeconds, {1}%",
-                        DateTime.Now.Subtract(startTime).TotalMilliseconds, ((DateTime.Now.Subtract(startTime).TotalSeconds)/stopWatch)*100);
+                        DateTime.Now.Subtract(startTime).TotalMilliseconds, ((DateTime.Now.Subtract(startTime).TotalSeconds)/stallSeconds)*100);
                    
                     // The stall ends only after more than the requested seconds, checked about
                     // every 64 milliseconds, so it overruns slightly.
-                    finishStall = (DateTime.Now.Subtract(startTime).TotalSeconds) > stopWatch;
+                    finishStall = (DateTime.Now.Subtract(startTime).TotalSeconds) > stallSeconds;
                 } while (!finishStall);
             }
             else if (args[0] == "isPrime")
