@@ -33,7 +33,7 @@ namespace CpuJobBenchMark
         private static void Main(string[] args)
         {
             // With no arguments it writes 60 jobs for 100000 through 100059.
-            if ((args.Length == 0))
+            if (args.Length == 0)
                 args = new[] {"GenIsPrimeJS", "60", "100000"};
 
             if (args[0] == "SimCpuStall")
@@ -59,7 +59,7 @@ namespace CpuJobBenchMark
             else if (args[0] == "isPrime")
             {
                     var candidate = Convert.ToInt64(args[1]);
-                    Console.WriteLine("{0}", PrimeTool.IsPrime(candidate).ToString());                
+                    Console.WriteLine(PrimeTool.IsPrime(candidate));                
             }
             else if (args[0] == "GenIsPrimeJS")
             {
